@@ -45,7 +45,7 @@ namespace CSPro_Version_Shifter
 
             this.versionPathNames = new List<string>();
 
-            DirectoryInfo programFilesDirectory = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles));
+            DirectoryInfo programFilesDirectory = new DirectoryInfo(Environment.GetEnvironmentVariable("ProgramFiles"));
 
             // Sorting by full path and reversing puts the newest install first. The combo box
             // items and versionPathNames are filled in the same order, so a combo index is also an
