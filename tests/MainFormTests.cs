@@ -175,6 +175,8 @@ namespace CSProVersionShifter.Tests
         {
             string install = NewInstall();
             string registry = NewFolder();
+            // CodeBase, not Location: xunit runs a shadow copy that lacks the program's .config. Mono
+            // lowercases the names in EnvironmentVariables, so Environment is the one to set.
             ProcessStartInfo startInfo = new ProcessStartInfo("mono", string.Format("\"{0}\" /version \"{1}\" \"CSPro 7.7\"", new Uri(typeof(MainForm).Assembly.CodeBase).LocalPath, install)) { UseShellExecute = false };
             startInfo.Environment["MONO_REGISTRY_PATH"] = registry;
             string appPaths = Path.Combine(registry, "LocalMachine", "software", "microsoft", "windows", "currentversion", "app paths", "cspro.exe", "values.xml");
