@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -592,7 +593,13 @@ namespace CSPro_Version_Shifter
                     // Waiting for the elevated copy to exit lets the label be re-read from the
                     // registry afterward. The user may have declined the prompt or the shift may
                     // have failed, so the selection is not assumed.
-                    Process.Start(new ProcessStartInfo(Assembly.GetExecutingAssembly().Location, arguments) { Verb = "runas" } ).WaitForExit();
+                    try
+                    {
+                        Process.Start(new ProcessStartInfo(Assembly.GetExecutingAssembly().Location, arguments) { Verb = "runas" } ).WaitForExit();
+                    }
+                    catch (Win32Exception ex) when (ex.NativeErrorCode == 1223)  // ERROR_CANCELLED: the prompt was declined
+                    {
+                    }
                     this.labelFAS_CV.Text = this.GetCurrentVersionText();  // in case the change was made!
                 }
             }
