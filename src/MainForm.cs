@@ -90,10 +90,10 @@ namespace CSPro_Version_Shifter
 
             // The elevated copy gets "/version <folder> <name>". It applies the shift and closes
             // without waiting for user input; the non-elevated copy waits for it to exit.
-            if (arguments.Length >= 2 && ((string)arguments.GetValue(1)).Equals(AdminVersionArgument) && arguments.Length >= 4)
+            if (arguments.Length >= 2 && arguments[1].Equals(AdminVersionArgument) && arguments.Length >= 4)
             {
-                string basePath = (string)arguments.GetValue(2);
-                string versionText = (string)arguments.GetValue(3);
+                string basePath = arguments[2];
+                string versionText = arguments[3];
 
                 if (this.doVersionShift(basePath))
                     MessageBox.Show(versionText + " is now the active version on this computer.");
