@@ -469,7 +469,7 @@ namespace CSPro_Version_Shifter
                     int comma_index = line.IndexOf(",");
 
                     if (comma_index < 0)
-                        comma_index = comma_index = line.IndexOf("=");
+                        comma_index = line.IndexOf("=");
 
                     this.FilenameRelativeToAbsoluteStorer(associatedFilenames, filename, line.Substring(comma_index + 1));
                 }
@@ -479,7 +479,7 @@ namespace CSPro_Version_Shifter
                     int comma_index = line.IndexOf(",");
 
                     if (comma_index < 0)
-                        comma_index = comma_index = line.IndexOf("=");
+                        comma_index = line.IndexOf("=");
 
                     this.FilenameRelativeToAbsoluteStorer(associatedFilenames, filename, line.Substring(comma_index + 1));
                 }
