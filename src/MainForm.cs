@@ -285,9 +285,9 @@ namespace CSPro_Version_Shifter
 
             // Paths are compared exactly as strings, so the same file reached through a
             // differently cased path is listed twice.
-            foreach (var item in this.listViewFiles.Items)
+            foreach (ListViewItem item in this.listViewFiles.Items)
             {
-                if (((ListViewItem)item).Text == filename)  // already added
+                if (item.Text == filename)  // already added
                     return;
             }
 
